@@ -165,7 +165,7 @@ namespace ElraRex
         /// <summary>
         /// Expects a line such as "hw X.Y sw A.B yy.MM" (pChars[1], [3], [4]) and a line "mez N".
         /// Everything is lower-cased first, so the checks use lower-case keys. If the header has no
-        /// hw line, hwVersion stays empty and Parse throws before the empty check below is reached.
+        /// hw line, hwVersion stays empty and false is returned.
         /// </summary>
         private Boolean parseHeader(string headerData)
         {
@@ -210,15 +210,15 @@ namespace ElraRex
                     }
                 }
             }
+            if (hwVersion == "")
+                return false;
+
             string[] hParam = hwVersion.Split('.');
             hwVersionInt = UInt16.Parse(hParam[0]);
             string[] sParam = swVersion.Split('.');
             swVersionInt = UInt16.Parse(sParam[0]);
 
-            if (hwVersion != "")
-                return true;
-            
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -456,9 +456,11 @@ namespace ElraRex
                         reply = comPortCommunication.writeAndReceive(COMMAND_GETSERIAL);
                         parseSerial(reply);
                     }
+                    else
+                        return false;
                 }
-                // Also reached when the port or the header failed, so isConnected is set and true
-                // is returned in those cases too.
+                else
+                    return false;
                 this.isConnected = true;
                 break;
             }
@@ -488,12 +490,10 @@ namespace ElraRex
              comPortCommunication.writeAndReceive(COMMAND_WIFI);
 
             // Waits for the measurement. The second line of the reply holds the value, with any
-            // trailing escape cut off.
+            // trailing escape cut off, and the device writes it with a decimal point.
             Thread.Sleep(2000);
 
-            // '.' is replaced with ',' before double.Parse, which uses the current culture, so
-            // this parses only where the decimal separator is a comma.
-            double totalWifiRssi = double.Parse(comPortCommunication.GetDataFromSerial().Split('\n')[1].Trim().Split('\x1b')[0].Replace('.', ','));
+            double totalWifiRssi = double.Parse(comPortCommunication.GetDataFromSerial().Split('\n')[1].Trim().Split('\x1b')[0], System.Globalization.CultureInfo.InvariantCulture);
 
             return totalWifiRssi.ToString();
         }
@@ -504,7 +504,7 @@ namespace ElraRex
 
             Thread.Sleep(2000);
 
-            double totalWifiRssi = double.Parse(comPortCommunication.GetDataFromSerial().Split('\n')[1].Trim().Split('\x1b')[0].Replace('.', ','));
+            double totalWifiRssi = double.Parse(comPortCommunication.GetDataFromSerial().Split('\n')[1].Trim().Split('\x1b')[0], System.Globalization.CultureInfo.InvariantCulture);
 
             return totalWifiRssi.ToString();
 
