@@ -121,13 +121,15 @@ namespace System.IO.Ports
 
         /// <summary>
         /// The controller's side of the line, on its own thread: one command at a time, echoed and
-        /// answered, and the answer announced through DataReceived. The event's arguments are null,
-        /// since their constructor is not public and ComPortCommunication does not read them.
+        /// answered a moment later, as over a real line, and the answer announced through
+        /// DataReceived. The event's arguments are null, since their constructor is not public and
+        /// ComPortCommunication does not read them.
         /// </summary>
         private void Run(BlockingCollection<string> queue, Controller controller)
         {
             foreach (string command in queue.GetConsumingEnumerable())
             {
+                Thread.Sleep(10);
                 if (queue.IsAddingCompleted)
                     break;
                 string answer;
