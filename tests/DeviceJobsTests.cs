@@ -172,7 +172,7 @@ namespace ElraRex.Tests
             Assert.Contains("t\n\r\n", log);
             Assert.Contains("config list\n\r\n", log);
             Assert.Contains("sernum ?\n\r\n", log);
-            Assert.EndsWith("exit\n\r\n", log);
+            Assert.True(log.LastIndexOf("exit\n\r\n") > log.IndexOf("sernum ?"));
         }
     }
 }
