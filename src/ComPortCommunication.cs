@@ -31,6 +31,7 @@ namespace ElraRex
         private string lastRecivedData = "";
         public string allExchangeData = "";
         private Parity parity = Parity.None;
+        private readonly object exchangeLock = new object();
 
         public string GetDataFromSerial()
         {
@@ -46,8 +47,11 @@ namespace ElraRex
             if (instance == null)
                 instance = new ComPortCommunication();
 
-            instance.isDataReceived = false;
-            instance.lastRecivedData = "";
+            lock (instance.exchangeLock)
+            {
+                instance.isDataReceived = false;
+                instance.lastRecivedData = "";
+            }
             return instance;
         }
 
@@ -58,16 +62,19 @@ namespace ElraRex
 
         public Boolean write(string command)
         {
-            lastRecivedData = "";
-            isDataReceived = false;
-            try
-            { 
-                currentSerialPort.WriteLine(command.Trim() + writeSuffix);
-                allExchangeData += (command.Trim() + writeSuffix);
-            }
-            catch(Exception)
+            lock (exchangeLock)
             {
-                return false;
+                lastRecivedData = "";
+                isDataReceived = false;
+                try
+                { 
+                    currentSerialPort.WriteLine(command.Trim() + writeSuffix);
+                    allExchangeData += (command.Trim() + writeSuffix);
+                }
+                catch(Exception)
+                {
+                    return false;
+                }
             }
             
             return true;
@@ -92,8 +99,9 @@ namespace ElraRex
                 }
                 Thread.Sleep(receiveTimeout);
             }
+            else
+                return "ERROR";
 
-            // A failed write returns the empty buffer, not "ERROR".
             return lastRecivedData;
         }
 
@@ -114,8 +122,7 @@ namespace ElraRex
             currentSerialPort.WriteBufferSize = 8192;
             currentSerialPort.ReadTimeout = timeout;
             currentSerialPort.WriteTimeout = timeout;
-            // The handler is added again on every connect, so after repeated connects each chunk
-            // can be handled more than once.
+            currentSerialPort.DataReceived -= new SerialDataReceivedEventHandler(CurrentSerialPort_DataReceived);
             currentSerialPort.DataReceived += new SerialDataReceivedEventHandler(CurrentSerialPort_DataReceived);
 
             try
@@ -133,25 +140,24 @@ namespace ElraRex
 
         private void CurrentSerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            try
+            lock (exchangeLock)
             {
-                string inStr = currentSerialPort.ReadExisting();
-                // Strips ANSI escape sequences, ESC '[' up to a final byte in the range '@'..'~',
-                // so the text parsers see no colour codes.
-                string newstr = Regex.Replace(inStr, @"\x1B\[[^@-~]*[@-~]", "");
-                lastRecivedData += newstr;
+                try
+                {
+                    string inStr = currentSerialPort.ReadExisting();
+                    // Strips ANSI escape sequences, ESC '[' up to a final byte in the range '@'..'~',
+                    // so the text parsers see no colour codes.
+                    string newstr = Regex.Replace(inStr, @"\x1B\[[^@-~]*[@-~]", "");
+                    lastRecivedData += newstr;
 
-                allExchangeData += newstr;
-                // Input and output buffers are discarded after each read, so bytes that come in
-                // between the read and the discard are lost.
-                currentSerialPort.DiscardInBuffer();
-                currentSerialPort.DiscardOutBuffer();
-                isDataReceived = true;
-            }
-            catch (TimeoutException)
-            {
-                isDataReceived = true;
-                lastRecivedData = "";
+                    allExchangeData += newstr;
+                    isDataReceived = true;
+                }
+                catch (TimeoutException)
+                {
+                    isDataReceived = true;
+                    lastRecivedData = "";
+                }
             }
         }
 

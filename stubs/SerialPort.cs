@@ -106,19 +106,6 @@ namespace System.IO.Ports
             }
         }
 
-        public void DiscardInBuffer()
-        {
-            lock (inBuffer)
-                inBuffer.Clear();
-        }
-
-        /// <summary>
-        /// What is written reaches the controller at once, so nothing waits in the output buffer.
-        /// </summary>
-        public void DiscardOutBuffer()
-        {
-        }
-
         /// <summary>
         /// The controller's side of the line, on its own thread: one command at a time, echoed and
         /// answered a moment later, as over a real line, and the answer announced through
