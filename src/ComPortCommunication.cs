@@ -19,7 +19,7 @@ namespace ElraRex
         /// NewLine as well.
         /// </summary>
         private string writeSuffix = "\n\r\n";
-        private int boundRate = 115200;
+        private int baudRate = 115200;
         private int dataBits = 8;
         private StopBits stopBits = StopBits.One;
         private int timeout = 200;
@@ -28,14 +28,14 @@ namespace ElraRex
         public static SerialPort currentSerialPort = new SerialPort();
 
         private Boolean isDataReceived = false;
-        private string lastRecivedData = "";
+        private string lastReceivedData = "";
         public string allExchangeData = "";
         private Parity parity = Parity.None;
         private readonly object exchangeLock = new object();
 
         public string GetDataFromSerial()
         {
-            return lastRecivedData;
+            return lastReceivedData;
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace ElraRex
             lock (instance.exchangeLock)
             {
                 instance.isDataReceived = false;
-                instance.lastRecivedData = "";
+                instance.lastReceivedData = "";
             }
             return instance;
         }
@@ -64,7 +64,7 @@ namespace ElraRex
         {
             lock (exchangeLock)
             {
-                lastRecivedData = "";
+                lastReceivedData = "";
                 isDataReceived = false;
                 try
                 { 
@@ -102,7 +102,7 @@ namespace ElraRex
             else
                 return "ERROR";
 
-            return lastRecivedData;
+            return lastReceivedData;
         }
 
         public Boolean connect(string comPortName)
@@ -114,7 +114,7 @@ namespace ElraRex
                 return false;
 
             currentSerialPort.PortName = comPortName;
-            currentSerialPort.BaudRate = boundRate;
+            currentSerialPort.BaudRate = baudRate;
             currentSerialPort.Parity = parity;
             currentSerialPort.StopBits = stopBits;
             currentSerialPort.DataBits = dataBits;
@@ -148,7 +148,7 @@ namespace ElraRex
                     // Strips ANSI escape sequences, ESC '[' up to a final byte in the range '@'..'~',
                     // so the text parsers see no colour codes.
                     string newstr = Regex.Replace(inStr, @"\x1B\[[^@-~]*[@-~]", "");
-                    lastRecivedData += newstr;
+                    lastReceivedData += newstr;
 
                     allExchangeData += newstr;
                     isDataReceived = true;
@@ -156,7 +156,7 @@ namespace ElraRex
                 catch (TimeoutException)
                 {
                     isDataReceived = true;
-                    lastRecivedData = "";
+                    lastReceivedData = "";
                 }
             }
         }
