@@ -163,7 +163,7 @@ namespace ElraRex
         }
 
         /// <summary>
-        /// Expects a line such as "hw X.Y sw A.B yy.MM" (pChars[1], [3], [4]) and a line "mez N".
+        /// Expects a line such as "hw X.Y sw A.B yy.MM" (words[1], [3], [4]) and a line "mez N".
         /// Everything is lower-cased first, so the checks use lower-case keys. If the header has no
         /// hw line, hwVersion stays empty and false is returned.
         /// </summary>
@@ -173,18 +173,18 @@ namespace ElraRex
             string[] lines = headerData.Split('\n');
             for (int i = 0; i < lines.Length; i++)
             {
-                string[] pChars = lines[i].Trim().Split(' ');
+                string[] words = lines[i].Trim().Split(' ');
                 if (lines[i].Contains("hw"))
                 {
-                    hwVersion = pChars[1].Trim();
-                    swVersion = pChars[3].Trim();
+                    hwVersion = words[1].Trim();
+                    swVersion = words[3].Trim();
                     // A failed date parse leaves connectionDT at default(DateTime).
-                    DateTime.TryParseExact(pChars[4].Trim(), "yy.MM", null, System.Globalization.DateTimeStyles.None, out this.connectionDT);
+                    DateTime.TryParseExact(words[4].Trim(), "yy.MM", null, System.Globalization.DateTimeStyles.None, out this.connectionDT);
                 }
                 // An unknown model number keeps the previous type.
                 if (lines[i].Contains("mez"))
                 {
-                    switch (pChars[1])
+                    switch (words[1])
                     {
                         case "1":
                             type = PritaTraTypes.Mez1;
@@ -369,13 +369,13 @@ namespace ElraRex
         /// </summary>
         private void parseSerial(string portData)
         {
-            string[] params1 = portData.Replace("\r\n", " ").Split(' ');
-            for (int i = 0; i < params1.Length; i++)
+            string[] words = portData.Replace("\r\n", " ").Split(' ');
+            for (int i = 0; i < words.Length; i++)
             {
                 // S/N - Серийный номер
-                if (params1[i].Trim().Contains("S/N") && i + 1 < params1.Length)
+                if (words[i].Trim().Contains("S/N") && i + 1 < words.Length)
                 {
-                    this.sernum = params1[i + 1].ToString();
+                    this.sernum = words[i + 1].ToString();
                 }
             }
             if (this.sernum == "")
@@ -493,9 +493,9 @@ namespace ElraRex
             // trailing escape cut off, and the device writes it with a decimal point.
             Thread.Sleep(2000);
 
-            double totalWifiRssi = double.Parse(comPortCommunication.GetDataFromSerial().Split('\n')[1].Trim().Split('\x1b')[0], System.Globalization.CultureInfo.InvariantCulture);
+            double wifiRssi = double.Parse(comPortCommunication.GetDataFromSerial().Split('\n')[1].Trim().Split('\x1b')[0], System.Globalization.CultureInfo.InvariantCulture);
 
-            return totalWifiRssi.ToString();
+            return wifiRssi.ToString();
         }
 
         public string GetGsm()
@@ -504,9 +504,9 @@ namespace ElraRex
 
             Thread.Sleep(2000);
 
-            double totalWifiRssi = double.Parse(comPortCommunication.GetDataFromSerial().Split('\n')[1].Trim().Split('\x1b')[0], System.Globalization.CultureInfo.InvariantCulture);
+            double gsmRssi = double.Parse(comPortCommunication.GetDataFromSerial().Split('\n')[1].Trim().Split('\x1b')[0], System.Globalization.CultureInfo.InvariantCulture);
 
-            return totalWifiRssi.ToString();
+            return gsmRssi.ToString();
 
         }
 
@@ -516,12 +516,12 @@ namespace ElraRex
         /// </summary>
         public void WriteOutputs(bool[] values)
         {
-            string full_byte = "";
+            string outputStates = "";
             foreach (bool t in values)  
             {
-                full_byte += Convert.ToInt32(t);
+                outputStates += Convert.ToInt32(t);
             }
-            comPortCommunication.writeAndReceive(COMMAND_OUTPUTS+ full_byte);
+            comPortCommunication.writeAndReceive(COMMAND_OUTPUTS+ outputStates);
         }
 
         /// <summary>
@@ -531,21 +531,21 @@ namespace ElraRex
         public string GetInputs()
         {
 
-            string voltage_string = "";
+            string inputsText = "";
 
-            string full_byte = comPortCommunication.writeAndReceive(COMMAND_INPUTS).Split('\n')[1].Trim();
+            string inputStates = comPortCommunication.writeAndReceive(COMMAND_INPUTS).Split('\n')[1].Trim();
 
             
             
-            for (int i = 1; i <= full_byte.Length; i++) {
+            for (int i = 1; i <= inputStates.Length; i++) {
 
-                if (i == 4) { voltage_string += "\n"; }
+                if (i == 4) { inputsText += "\n"; }
 
-                voltage_string += "Вход "+ i +":"+ full_byte[i-1]+" ";
+                inputsText += "Вход "+ i +":"+ inputStates[i-1]+" ";
 
             }
 
-            return voltage_string;
+            return inputsText;
         }
 
         public string GetRs485()
