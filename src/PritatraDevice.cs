@@ -375,7 +375,7 @@ namespace ElraRex
                 // S/N - Серийный номер
                 if (words[i].Trim().Contains("S/N") && i + 1 < words.Length)
                 {
-                    this.sernum = words[i + 1].ToString();
+                    this.sernum = words[i + 1];
                 }
             }
             if (this.sernum == "")
@@ -420,13 +420,10 @@ namespace ElraRex
                     if (parseHeader(reply))
                     {
                         reply = comPortCommunication.writeAndReceive(COMMAND_GETCONFIG);
-                        string strData = comPortCommunication.GetDataFromSerial();
-                        // These locals hide the fields. The minor hardware digit is stored here
-                        // under the name swVersionInt, but only the major hardware number chooses
-                        // the config format.
+                        // The hardware version must have a minor digit, but only the major one,
+                        // which parseHeader keeps in hwVersionInt, chooses the config format.
                         string[] hParam = hwVersion.Split('.');
-                        UInt16 hwVersionInt = UInt16.Parse(hParam[0]);
-                        UInt16 swVersionInt = UInt16.Parse(hParam[1]);
+                        UInt16 hwVersionMinor = UInt16.Parse(hParam[1]);
 
                         // Hardware 3 and later uses the extended config list.
                         if (hwVersionInt >= 3)
@@ -603,18 +600,18 @@ namespace ElraRex
             }
 
             ret &= this.saveParameter("gprs.enabled",           this.gprsEnabled ? "1" : "0");
-            ret &= this.saveParameter("gprs.apn",               this.gprsApn.ToString());
-            ret &= this.saveParameter("gprs.login",             this.gprsLogin.ToString());
-            ret &= this.saveParameter("gprs.password",          this.gprsPassword.ToString());
+            ret &= this.saveParameter("gprs.apn",               this.gprsApn);
+            ret &= this.saveParameter("gprs.login",             this.gprsLogin);
+            ret &= this.saveParameter("gprs.password",          this.gprsPassword);
 
             ret &= this.saveParameter("wifi.enabled",           this.wifiEnabled ? "1" : "0");
-            ret &= this.saveParameter("wifi.ssid",              this.wifiSsid.ToString());
-            ret &= this.saveParameter("wifi.passw",             this.wifiPassword.ToString());
+            ret &= this.saveParameter("wifi.ssid",              this.wifiSsid);
+            ret &= this.saveParameter("wifi.passw",             this.wifiPassword);
 
-            ret &= this.saveParameter("mqtt.host",             this.mqttHost.ToString());
-            ret &= this.saveParameter("mqtt.port",             this.mqttPort.ToString());
-            ret &= this.saveParameter("mqtt.login",             this.mqttLogin.ToString());
-            ret &= this.saveParameter("mqtt.passw",             this.mqttPassword.ToString());
+            ret &= this.saveParameter("mqtt.host",             this.mqttHost);
+            ret &= this.saveParameter("mqtt.port",             this.mqttPort);
+            ret &= this.saveParameter("mqtt.login",             this.mqttLogin);
+            ret &= this.saveParameter("mqtt.passw",             this.mqttPassword);
 
             ret &= this.saveParameter("save",                   "");
 
